@@ -22,7 +22,7 @@ public class Exit : MonoBehaviour {
 
     void No_Click()
     {
-        // Hides only the object this script is attached to.
-        gameObject.SetActive(false);
+        // Hides only the exit dialog.
+        ExitContainer.SetActive(false);
     }
 }

@@ -13,6 +13,7 @@ public class InetController : MonoBehaviour {
 
     public bool IsProVersion;
     public bool IsRequireInternet;
+    public string CheckUri = "http://google.com";
 
 	// Update is called once per frame
 	void Update () {
@@ -29,7 +30,7 @@ public class InetController : MonoBehaviour {
     IEnumerator CheckInet()
     {
         // The request blocks until it finishes, before the coroutine first yields.
-        string HtmlText = GetHtmlFromUri("http://google.com");
+        string HtmlText = GetHtmlFromUri(CheckUri);
         // Empty means the request failed or returned a non-2xx status. The dialog then offers only
         // quitting.
         if (HtmlText == string.Empty)
@@ -57,8 +58,8 @@ public class InetController : MonoBehaviour {
         {
             using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse())
             {
-                // Accepts 2xx codes below 299.
-                bool isSuccess = (int)resp.StatusCode < 299 && (int)resp.StatusCode >= 200;
+                // Accepts 2xx codes, 200 to 299.
+                bool isSuccess = (int)resp.StatusCode <= 299 && (int)resp.StatusCode >= 200;
                 if (isSuccess)
                 {
                     using (System.IO.StreamReader reader = new System.IO.StreamReader(resp.GetResponseStream()))

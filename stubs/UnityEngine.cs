@@ -256,9 +256,11 @@ public static class Engine
         float[] block = new float[(int)Math.Round(AudioSettings.outputSampleRate * seconds)];
         foreach (GameObject o in Objects)
         {
+            if (!o.activeInHierarchy)
+                continue;
             foreach (AudioSource source in o.GetComponents<AudioSource>())
             {
-                for (int i = 0; o.activeInHierarchy && source.isPlaying && i < block.Length; i++)
+                for (int i = 0; source.isPlaying && i < block.Length; i++)
                 {
                     if (source.position < source.clip.data.Length)
                         block[i] += source.clip.data[source.position++];

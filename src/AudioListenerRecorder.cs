@@ -30,7 +30,8 @@ public class AudioListenerRecorder : MonoBehaviour
 	public void StartRecording ()
 	{
 		// reset/clear our list of audio samples
-		samples.Clear ();
+		lock (samples)
+			samples.Clear ();
 
 		// now start recording
 		isRecording = true;
@@ -49,8 +50,11 @@ public class AudioListenerRecorder : MonoBehaviour
 		// The clip uses the current output rate, which is the rate the captured samples were mixed
 		// at.
 		int sampleRate = AudioSettings.outputSampleRate;
-		AudioClip audioClip = AudioClip.Create ("Recorded", samples.Count, channels, sampleRate, false);
-		audioClip.SetData (samples.ToArray(), 0);
+		AudioClip audioClip;
+		lock (samples) {
+			audioClip = AudioClip.Create ("Recorded", samples.Count / channels, channels, sampleRate, false);
+			audioClip.SetData (samples.ToArray(), 0);
+		}
 
 		return audioClip;
 	}
@@ -63,7 +67,8 @@ public class AudioListenerRecorder : MonoBehaviour
 	{
 		if (isRecording) {
 			// add these samples (characteristics of this frame only) to our list
-			samples.AddRange (buffer);
+			lock (samples)
+				samples.AddRange (buffer);
 
 			// keep track of the latest number of channels
 			this.channels = channels;

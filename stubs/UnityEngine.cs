@@ -173,20 +173,22 @@ public class AudioListener : Component
 public class AudioClip : Object
 {
     public float[] data;
+    public int channels;
     public int frequency;
 
     public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
     {
         AudioClip clip = new AudioClip();
         clip.name = name;
-        clip.data = new float[lengthSamples];
+        clip.data = new float[lengthSamples * channels];
+        clip.channels = channels;
         clip.frequency = frequency;
         return clip;
     }
 
     public float length
     {
-        get { return (float)data.Length / frequency; }
+        get { return (float)data.Length / channels / frequency; }
     }
 
     public void SetData(float[] samples, int offset)
@@ -253,25 +255,29 @@ public static class Engine
                 Step(routine);
             }
         }
-        float[] block = new float[(int)Math.Round(AudioSettings.outputSampleRate * seconds)];
+        // Stereo, Unity's default; a mono clip plays on both channels.
+        float[] block = new float[2 * (int)Math.Round(AudioSettings.outputSampleRate * seconds)];
         foreach (GameObject o in Objects)
         {
             if (!o.activeInHierarchy)
                 continue;
             foreach (AudioSource source in o.GetComponents<AudioSource>())
             {
+                AudioClip clip = source.clip;
                 for (int i = 0; source.isPlaying && i < block.Length; i++)
                 {
-                    if (source.position < source.clip.data.Length)
-                        block[i] += source.clip.data[source.position++];
-                    source.isPlaying = source.position < source.clip.data.Length;
+                    int sample = source.position * clip.channels + i % clip.channels;
+                    if (sample < clip.data.Length)
+                        block[i] += clip.data[sample];
+                    source.position += i % 2;
+                    source.isPlaying = source.position * clip.channels < clip.data.Length;
                 }
             }
         }
         foreach (GameObject o in Objects)
             if (o.activeInHierarchy && o.GetComponent<AudioListener>() != null)
                 foreach (MonoBehaviour script in o.GetComponents<MonoBehaviour>())
-                    Send(script, "OnAudioFilterRead", block, 1);
+                    Send(script, "OnAudioFilterRead", block, 2);
         Input.Pressed.Clear();
     }
 

@@ -93,7 +93,7 @@ public class JobTests
         Assert.Contains("recording yes | take 0.00 s | play PlayIdle | record grey", scene.Command("tap Record"));
         Run("tap Kick", "wait 0.5");
         Assert.Contains("recording no | take 0.53 s | play PlayIdle | record white", scene.Command("tap Record"));
-        Assert.Equal(scene.Drums[0].clip.data, scene.Menu.GetComponent<AudioSource>().clip.data.Skip(800).Take(9600));
+        Assert.Equal(scene.Drums[0].clip.data.SelectMany(x => new[] { x, x }), scene.Menu.GetComponent<AudioSource>().clip.data.Skip(1600).Take(19200));
     }
 
     [Fact]

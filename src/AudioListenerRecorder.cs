@@ -26,7 +26,7 @@ public class AudioListenerRecorder : MonoBehaviour
 		samples = new List<float>();
 	}
 
-	// Use this this to start recording audio
+	// Use this to start recording audio
 	public void StartRecording ()
 	{
 		// reset/clear our list of audio samples

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using System.Collections.Generic;
 using System.Net;
 
 public class InetController : MonoBehaviour {

@@ -54,7 +54,7 @@ public class MenuController : MonoBehaviour {
         {
             Recorder.StartRecording();
             // A grey tint marks that recording is in progress.
-            TextureRecord.color = new Color(0.5f, 0.5f, 0.5f, 1f);
+            TextureRecord.color = Color.grey;
         }
         else
         {
@@ -63,7 +63,7 @@ public class MenuController : MonoBehaviour {
             // start.
             source.clip = Recorder.GetClip();
 
-            TextureRecord.color = new Color(1f, 1f, 1f, 1f);
+            TextureRecord.color = Color.white;
         }
     }
 

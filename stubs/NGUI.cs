@@ -35,5 +35,5 @@ public class UIButton : MonoBehaviour
 public class UITexture : MonoBehaviour
 {
     public Texture mainTexture;
-    public Color color = new Color(1f, 1f, 1f, 1f);
+    public Color color = Color.white;
 }

@@ -26,6 +26,9 @@ public class Texture2D : Texture
 
 public struct Color
 {
+    public static Color white = new Color(1f, 1f, 1f, 1f);
+    public static Color grey = new Color(0.5f, 0.5f, 0.5f, 1f);
+
     public float r, g, b, a;
 
     public Color(float r, float g, float b, float a)
